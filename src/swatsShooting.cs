@@ -1,0 +1,27 @@
+using UnityEngine;
+
+public class swatsShooting : MonoBehaviour {
+
+	// Use this for initialization
+	public GameObject Bullet;
+	public GameObject Agent;
+	public float Thrust = 10;
+	void Start () 
+	{
+		// First shot after one second, then one every four seconds.
+		InvokeRepeating("Fire",1,4);
+	}
+	
+	// Update is called once per frame
+	void Update () 
+	{
+
+	}
+	public void Fire()
+	{
+		// The field is reassigned, so each shot clones the previous shot.
+		Bullet = (GameObject)Instantiate(Bullet, transform.position, transform.rotation);
+		
+		Bullet.GetComponent<Rigidbody>().AddForce(transform.forward * Thrust);
+	}
+}
