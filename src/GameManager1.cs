@@ -147,13 +147,11 @@ public class GameManager1 : MonoBehaviour {
     }
     public void OnCarLeaveButton()
     {
-        // Agent is moved to the door even when AgentMelee is the one made active in level 2.
-        Agent.transform.position = CarDoors[Appcontroller.CarIdToAssign].transform.position;
-
         if (Appcontroller.SelectedLevel == 2)
         {
             Debug.Log("Idhr");
             AgentMelee.SetActive(true);
+            AgentMelee.transform.position = CarDoors[Appcontroller.CarIdToAssign].transform.position;
 
         }
         else
@@ -161,6 +159,7 @@ public class GameManager1 : MonoBehaviour {
             Debug.Log("Idhr");
 
             Agent.SetActive(true);
+            Agent.transform.position = CarDoors[Appcontroller.CarIdToAssign].transform.position;
 
         }
         RCam.SetActive(false);
