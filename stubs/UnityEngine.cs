@@ -189,6 +189,8 @@ namespace UnityEngine
                 Call("Start", null);
             }
             Call("Update", null);
+            // Paused: no scaled wait or invoke comes due, however short.
+            if (Time.deltaTime == 0) return;
             foreach (var r in routines.ToArray())
             {
                 r.Wait -= Time.deltaTime;
