@@ -211,9 +211,11 @@ public static class Program
     {
         Step("SWAT faces " + agent.name + ", shoots every 4 s");
         var muzzle = swat.Muzzle.GetComponent<swatsShooting>();
-        Show("facing " + swat.transform.forward, "shots " + (GameObject.FindGameObjectsWithTag("SwatsBullet").Length - 1), "last shot's velocity " + muzzle.Bullet.GetComponent<Rigidbody>().velocity);
+        // The bullet template lies in the scene beside its shots.
+        int Shots() => GameObject.FindGameObjectsWithTag("SwatsBullet").Length - 1;
+        Show("facing " + swat.transform.forward, "shots " + Shots(), "last shot's velocity " + muzzle.Bullet.GetComponent<Rigidbody>().velocity);
         Engine.Run(4);
-        Show("4 s later: shots " + (GameObject.FindGameObjectsWithTag("SwatsBullet").Length - 1));
+        Show("4 s later: shots " + Shots());
         Step("two bullets hit " + agent.name);
         for (int i = 0; i < 2; i++)
         {
@@ -223,9 +225,9 @@ public static class Program
         Step("the agent beats the SWAT down to 50 health");
         swat.GetComponent<v_AIController>().currentHealth = 50;
         Engine.Run(Engine.FrameTime);
-        var shots = GameObject.FindGameObjectsWithTag("SwatsBullet").Length;
+        var shots = Shots();
         Engine.Run(8);
-        Show(On(swat.Gun), "shooting " + muzzle.enabled, "new shots in 8 s " + (GameObject.FindGameObjectsWithTag("SwatsBullet").Length - shots), "animator " + swat.AIControl.runtimeAnimatorController.name);
+        Show(On(swat.Gun), "shooting " + muzzle.enabled, "new shots in 8 s " + (Shots() - shots), "animator " + swat.AIControl.runtimeAnimatorController.name);
     }
 
     static void Extras()
