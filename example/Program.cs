@@ -213,7 +213,7 @@ public static class Program
         var muzzle = swat.Muzzle.GetComponent<swatsShooting>();
         // The bullet template lies in the scene beside its shots.
         int Shots() => GameObject.FindGameObjectsWithTag("SwatsBullet").Length - 1;
-        Show("facing " + swat.transform.forward, "shots " + Shots(), "last shot's velocity " + muzzle.Bullet.GetComponent<Rigidbody>().velocity);
+        Show("facing " + swat.transform.forward, "shots " + Shots(), "last shot's velocity " + GameObject.FindGameObjectsWithTag("SwatsBullet").Last().GetComponent<Rigidbody>().velocity);
         Engine.Run(4);
         Show("4 s later: shots " + Shots());
         Step("two bullets hit " + agent.name);

@@ -29,6 +29,10 @@ public class BallCheck : MonoBehaviour {
     }
     public void OnMouseUp()
     {
+        if (!IsDragable)
+        {
+            return;
+        }
         GetComponent<MeshRenderer>().enabled = false;
         StartCoroutine(BoolTrue());
         // Blocks another shot until BoolTrue sets it back after three seconds.

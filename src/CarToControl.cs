@@ -178,8 +178,8 @@ public class CarToControl : MonoBehaviour
     }
     public void OnCarLeaveButton()
     {
-        // Turns off the controller on the first four PlayerCars, so there must be at least four.
-        for (int i = 0; i < 4; i++)
+        // Turns off the controller on every PlayerCar.
+        for (int i = 0; i < PlayerCars.Length; i++)
         {
             PlayerCars[i].GetComponent<RCC_CarControllerV3>().enabled = false;
         }

@@ -24,6 +24,9 @@ public class QuickM : MonoBehaviour
 			PlayerPrefs.SetInt("Coins",200);
 		}
 		Coins.text = PlayerPrefs.GetInt ("Coins") + "";
+		// The static outlives the scene and CpuSelectAuto raises it, so each visit starts at the
+		// first country, the one the scene shows.
+		PlayerCountryIndex = 0;
 	}
 	
 	

@@ -24,6 +24,8 @@ public class Swats : MonoBehaviour {
 			AIControl.runtimeAnimatorController = Resources.Load ("Invector_MeleeCombatv2") as RuntimeAnimatorController;
 			Gun.SetActive (false);
 			Muzzle.GetComponent<swatsShooting> ().enabled = false;
+			// Disabling does not stop InvokeRepeating, so the shots are cancelled too.
+			Muzzle.GetComponent<swatsShooting> ().CancelInvoke ("Fire");
 		}
 		// Always turns to face Agent.
 		transform.LookAt (Agent.transform.position);

@@ -19,9 +19,9 @@ public class swatsShooting : MonoBehaviour {
 	}
 	public void Fire()
 	{
-		// The field is reassigned, so each shot clones the previous shot.
-		Bullet = (GameObject)Instantiate(Bullet, transform.position, transform.rotation);
+		// Each shot is a fresh clone of the Bullet prefab.
+		GameObject Shot = (GameObject)Instantiate(Bullet, transform.position, transform.rotation);
 		
-		Bullet.GetComponent<Rigidbody>().AddForce(transform.forward * Thrust);
+		Shot.GetComponent<Rigidbody>().AddForce(transform.forward * Thrust);
 	}
 }

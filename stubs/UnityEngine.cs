@@ -39,8 +39,8 @@ namespace UnityEngine
 
         /// <summary>
         /// Runs this many seconds in frames, each frame's deltaTime scaled by timeScale. Each frame,
-        /// each enabled MonoBehaviour on each active object gets Start once, then Update, then its
-        /// due coroutines and invokes.
+        /// each enabled MonoBehaviour on each active object gets Start once, then Update; each one
+        /// on an active object, enabled or not, then runs its due coroutines and invokes.
         /// </summary>
         public static void Run(float seconds)
         {
@@ -52,7 +52,7 @@ namespace UnityEngine
                 {
                     foreach (var mb in go.components.OfType<MonoBehaviour>().ToArray())
                     {
-                        if (go.activeSelf && mb.enabled && SceneManager.Objects == scene) mb.Step();
+                        if (go.activeSelf && SceneManager.Objects == scene) mb.Step();
                     }
                 }
                 Input.Release();
@@ -175,6 +175,11 @@ namespace UnityEngine
             repeats.Add(new Repeat { Method = methodName, Due = time, Rate = repeatRate });
         }
 
+        public void CancelInvoke(string methodName)
+        {
+            repeats.RemoveAll(r => r.Method == methodName);
+        }
+
         void Resume(Routine r)
         {
             if (!r.Body.MoveNext()) routines.Remove(r);
@@ -183,12 +188,15 @@ namespace UnityEngine
 
         internal void Step()
         {
-            if (!started)
+            if (enabled)
             {
-                started = true;
-                Call("Start", null);
+                if (!started)
+                {
+                    started = true;
+                    Call("Start", null);
+                }
+                Call("Update", null);
             }
-            Call("Update", null);
             // Paused: no scaled wait or invoke comes due, however short.
             if (Time.deltaTime == 0) return;
             foreach (var r in routines.ToArray())

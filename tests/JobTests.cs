@@ -83,6 +83,11 @@ public class JobTests : SceneTest
         Assert.DoesNotContain("Load scene: Level Mode", Engine.Log);
         Engine.Run(0.1f);
         Assert.Equal("Load scene: Level Mode", Engine.Log.Last());
+
+        // Back on the screen, the arrows browse from the first country again.
+        quick = Scenes.Open(Scenes.Quick);
+        quick.PlayerOnRight();
+        Assert.Equal(new[] { quick.PlayerCountries[1] }, Shown(quick.PlayerCountries));
     }
 
     [Fact]
@@ -270,11 +275,12 @@ public class JobTests : SceneTest
         Assert.Equal(0, Shots());
         Engine.Run(0.02f);
         Assert.Equal(1, Shots());
-        Near(new Vector3(0, 0, 0.2f), muzzle.Bullet.GetComponent<Rigidbody>().velocity);
         Engine.Run(3.5f);
         Assert.Equal(1, Shots());
         Engine.Run(1);
         Assert.Equal(2, Shots());
+        // Each shot leaves the prefab with the same push, the second one too.
+        Assert.All(GameObject.FindGameObjectsWithTag("SwatsBullet").Skip(1), shot => Near(new Vector3(0, 0, 0.2f), shot.GetComponent<Rigidbody>().velocity));
 
         var ai = swat.GetComponent<v_AIController>();
         ai.currentHealth = 51;
@@ -341,8 +347,11 @@ public class JobTests : SceneTest
         Assert.Equal(handle.transform.rotation, handle.Striker.transform.rotation);
         handle.gameObject.SendMessage("OnMouseUp");
         Assert.False(handle.GetComponent<MeshRenderer>().enabled || handle.IsDragable);
+        Engine.Run(1);
+        // A second release during the wait pushes nothing.
+        handle.gameObject.SendMessage("OnMouseUp");
         Near(new Vector3(-500 * Engine.FrameTime, 0, 0), handle.Striker.GetComponent<Rigidbody>().velocity);
-        Engine.Run(2.9f);
+        Engine.Run(1.9f);
         Assert.False(handle.IsDragable);
         Engine.Run(0.1f);
         Assert.True(handle.GetComponent<MeshRenderer>().enabled && handle.IsDragable);
