@@ -175,7 +175,7 @@ public static class Scenes
         swat.Muzzle = muzzle.gameObject;
         player.Swats = new[] { swat.gameObject };
         gm.Agent = player.gameObject;
-        gm.AgentMelee = (GameObject)Object.Instantiate(gm.Agent, new Vector3(), Quaternion.identity);
+        gm.AgentMelee = Object.Instantiate(gm.Agent, new Vector3(), Quaternion.identity);
         gm.AgentMelee.name = "AgentMelee";
         bool melee = Appcontroller.SelectedLevel == 2;
         gm.Agent.SetActive(!melee);

@@ -61,7 +61,7 @@ public class GameManager1 : MonoBehaviour {
         {
             EnemyBoxerIndex = Random.Range(0, 4);
         }while (EnemyBoxerIndex == Appcontroller.SelectedBoxer);
-        Screen.sleepTimeout = (int)SleepTimeout.NeverSleep;
+        Screen.sleepTimeout = SleepTimeout.NeverSleep;
         // Expects at least four EnemyBoxers; every one except the chosen index is hidden.
         for (int i = 0; i < 4; i++)
         {

@@ -20,7 +20,7 @@ public class swatsShooting : MonoBehaviour {
 	public void Fire()
 	{
 		// Each shot is a fresh clone of the Bullet prefab.
-		GameObject Shot = (GameObject)Instantiate(Bullet, transform.position, transform.rotation);
+		GameObject Shot = Instantiate(Bullet, transform.position, transform.rotation);
 		
 		Shot.GetComponent<Rigidbody>().AddForce(transform.forward * Thrust);
 	}

@@ -64,9 +64,9 @@ namespace UnityEngine
     {
         public virtual string name { get; set; }
 
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
-            var source = (GameObject)original;
+            var source = (GameObject)(Object)original;
             var copy = new GameObject(source.name + "(Clone)") { tag = source.tag };
             copy.SetActive(source.activeSelf);
             copy.transform.position = position;
@@ -75,7 +75,7 @@ namespace UnityEngine
             {
                 copy.components.Add(c.CopyTo(copy));
             }
-            return copy;
+            return (T)(Object)copy;
         }
     }
 
