@@ -40,7 +40,6 @@ public class CarToControl : MonoBehaviour
 
         // Reset per scene because statics survive scene loads.
         TaskComplete = false;
-        GM.GetComponent<GameManager1>();
         GameMan = GM.GetComponent<GameManager1>();
     }
 

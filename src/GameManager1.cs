@@ -80,17 +80,13 @@ public class GameManager1 : MonoBehaviour {
         if (PlayerPrefs.GetInt("UnlockedBoxers") >= 2)
         {
             LevelCompleteRate.SetActive(true);
-            int a = PlayerPrefs.GetInt("UnlockedBoxers");
-            a++;
-            PlayerPrefs.SetInt("UnlockedBoxers", a);
+            PlayerPrefs.SetInt("UnlockedBoxers", PlayerPrefs.GetInt("UnlockedBoxers") + 1);
             PlayerPrefs.Save();
         }
         else
         {
             LevelCompleteDialogue.SetActive(true);
-            int a = PlayerPrefs.GetInt("UnlockedBoxers");
-            a++;
-            PlayerPrefs.SetInt("UnlockedBoxers", a);
+            PlayerPrefs.SetInt("UnlockedBoxers", PlayerPrefs.GetInt("UnlockedBoxers") + 1);
             PlayerPrefs.Save();
         }
         

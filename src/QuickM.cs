@@ -85,10 +85,9 @@ public class QuickM : MonoBehaviour
         // MyPlayer is saved one higher than the browsed index, so 0..7 becomes 1..8.
         PlayerCountryIndex++;
         // The integer overload excludes the maximum, so the CPU gets 0..6.
-        int AutoIndex = UnityEngine.Random.Range(0, 7);
-        CPUCountryIndex = AutoIndex;
-        CPUCountries[AutoIndex].SetActive(true);
-        CpuFlags[AutoIndex].SetActive(true);
+        CPUCountryIndex = UnityEngine.Random.Range(0, 7);
+        CPUCountries[CPUCountryIndex].SetActive(true);
+        CpuFlags[CPUCountryIndex].SetActive(true);
         PlayerPrefs.SetInt("Quick",1);
 		PlayerPrefs.SetInt("MyPlayer", PlayerCountryIndex);
 		PlayerPrefs.SetInt("CPUPlayer", CPUCountryIndex);
