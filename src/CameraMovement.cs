@@ -23,7 +23,7 @@ public class CameraMovement : MonoBehaviour
     {
         if (Rotate)
         {
-            transform.RotateAround(point, new Vector3(0.0f, 1.0f, 0.0f), 20  * Time.deltaTime * speedMod);
+            transform.RotateAround(point, Vector3.up, 20  * Time.deltaTime * speedMod);
         }
     }
     private void OnMouseDown()

@@ -18,6 +18,6 @@ public class MovementCamera : MonoBehaviour
     {
         // Spins about the world up axis at 20 degrees per second times speedMove, so 1.0 gives one
         // full turn in 18 seconds.
-        transform.RotateAround(point, new Vector3(0.0f, 1.0f, 0.0f), 20 * Time.deltaTime * speedMove);
+        transform.RotateAround(point, Vector3.up, 20 * Time.deltaTime * speedMove);
     }
 }
