@@ -45,14 +45,14 @@ public class MyPlayer : MonoBehaviour {
         if(coll.gameObject.tag == "HouseDoor")
         {
             FadeImage.enabled = true;
-            StartCoroutine(Fadein());
+            StartCoroutine(FadeToBankSpawn());
             // Each door is hidden after use so one touch starts only one fade.
             coll.gameObject.SetActive(false);
         }
         if (coll.gameObject.tag == "BankExit")
         {
             FadeImage.enabled = true;
-            StartCoroutine(Fadein2());
+            StartCoroutine(FadeToBankEnterCube());
             coll.gameObject.SetActive(false);
         }
         if(coll.gameObject.tag == "BankRobbery")
@@ -69,7 +69,7 @@ public class MyPlayer : MonoBehaviour {
         if(coll.gameObject.tag == "BossEnter")
         {
             FadeImage.enabled = true;
-            StartCoroutine(Fadein3());
+            StartCoroutine(FadeToBossSpawner());
             coll.gameObject.SetActive(false);
         }
         // Matched by object reference rather than tag, so BossExit and BossDoorEnter have to be
@@ -77,37 +77,37 @@ public class MyPlayer : MonoBehaviour {
         if(coll.gameObject == BossExit)
         {
             FadeImage.enabled = true;
-            StartCoroutine(Fadein4());
+            StartCoroutine(FadeToBossExitDoorPosition());
             coll.gameObject.SetActive(false);
         }
         if(coll.gameObject == BossDoorEnter)
         {
             FadeImage.enabled = true;
-            StartCoroutine(Fadein3());
+            StartCoroutine(FadeToBossSpawner());
             coll.gameObject.SetActive(false);
         }
         if(coll.gameObject.tag == "MuseumEnter")
         {
             FadeImage.enabled = true;
-            StartCoroutine(Fadein5());
+            StartCoroutine(FadeToMuseumSpawner());
             coll.gameObject.SetActive(false);
         }
         if(coll.gameObject.tag == "MuseumExit")
         {
             FadeImage.enabled = true;
-            StartCoroutine(Fadein6());
+            StartCoroutine(FadeToMuseumExitSpawner());
             coll.gameObject.SetActive(false);
         }
         if(coll.gameObject.tag == "MuseumPC")
         {
             CarToControl.TaskComplete = true;
             FadeImage.enabled = true;
-            StartCoroutine(Fadein7());
+            StartCoroutine(FadeToMuseumPc());
             MuseumPc.SetActive(false);
             coll.gameObject.SetActive(false);
         }
     }
-    IEnumerator Fadein()
+    IEnumerator FadeToBankSpawn()
     {
 
         // Alpha climbs by 4 a step (3, then 1), so 64 steps reach full black at i = 256; each step
@@ -127,7 +127,7 @@ public class MyPlayer : MonoBehaviour {
         yield return new WaitForSeconds(1);
         StartCoroutine(FadeOut());
     }
-    IEnumerator Fadein2()
+    IEnumerator FadeToBankEnterCube()
     {
 
         for (int i = 0; i < 255;)
@@ -149,7 +149,7 @@ public class MyPlayer : MonoBehaviour {
             PoliceCar[i].SetActive(true);
         }
     }
-    IEnumerator Fadein3()
+    IEnumerator FadeToBossSpawner()
     {
 
         for (int i = 0; i < 255;)
@@ -166,7 +166,7 @@ public class MyPlayer : MonoBehaviour {
         yield return new WaitForSeconds(1);
         StartCoroutine(FadeOut());
     }
-    IEnumerator Fadein4()
+    IEnumerator FadeToBossExitDoorPosition()
     {
 
         for (int i = 0; i < 255;)
@@ -183,7 +183,7 @@ public class MyPlayer : MonoBehaviour {
         yield return new WaitForSeconds(1);
         StartCoroutine(FadeOut());
     }
-    IEnumerator Fadein5()
+    IEnumerator FadeToMuseumSpawner()
     {
 
         for (int i = 0; i < 255;)
@@ -200,7 +200,7 @@ public class MyPlayer : MonoBehaviour {
         yield return new WaitForSeconds(1);
         StartCoroutine(FadeOut());
     }
-    IEnumerator Fadein6()
+    IEnumerator FadeToMuseumExitSpawner()
     {
 
         for (int i = 0; i < 255;)
@@ -217,7 +217,7 @@ public class MyPlayer : MonoBehaviour {
         yield return new WaitForSeconds(1);
         StartCoroutine(FadeOut());
     }
-    IEnumerator Fadein7()
+    IEnumerator FadeToMuseumPc()
     {
 
         for (int i = 0; i < 255;)
