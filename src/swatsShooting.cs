@@ -20,8 +20,8 @@ public class swatsShooting : MonoBehaviour {
 	public void Fire()
 	{
 		// Each shot is a fresh clone of the Bullet prefab.
-		GameObject Shot = Instantiate(Bullet, transform.position, transform.rotation);
+		GameObject shot = Instantiate(Bullet, transform.position, transform.rotation);
 		
-		Shot.GetComponent<Rigidbody>().AddForce(transform.forward * Thrust);
+		shot.GetComponent<Rigidbody>().AddForce(transform.forward * Thrust);
 	}
 }
