@@ -66,7 +66,7 @@ namespace UnityEngine
 
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
-            var source = (GameObject)(Object)original;
+            var source = original as GameObject;
             var copy = new GameObject(source.name + "(Clone)") { tag = source.tag };
             copy.SetActive(source.activeSelf);
             copy.transform.position = position;
@@ -75,7 +75,7 @@ namespace UnityEngine
             {
                 copy.components.Add(c.CopyTo(copy));
             }
-            return (T)(Object)copy;
+            return copy as T;
         }
     }
 
